@@ -1,0 +1,3 @@
+namespace BendLibrary.Events {
+    public delegate void DialogClosedEventHandler(object sender, DialogClosedEventArgs e);
+}

@@ -1,0 +1,3 @@
+namespace BendLibrary.Events {
+    public delegate void IntervalEventHandler(object sender, IntervalEventArgs e);
+}

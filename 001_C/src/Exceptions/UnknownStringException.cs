@@ -1,0 +1,9 @@
+using System;
+
+namespace BendLibrary.Exceptions {
+    public class UnknownStringException : System.Exception {
+        public UnknownStringException(string which)
+            : base("unknown string used: \"" + which + "\"") {
+        }
+    }
+}
