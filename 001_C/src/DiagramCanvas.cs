@@ -846,6 +846,17 @@ namespace BendLibrary.Controls
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+
+			this.mousePoint = new Point[1];
+			this.innerCanvas = new Matrix();
+
+			// the marks: small filled triangles below the chart (in the number scale) at each border
+			this.leftMarkRect.Size = new Size(8, 10);
+			this.rightMarkRect.Size = new Size(8, 10);
+			this.leftMarkPath = new GraphicsPath();
+			this.leftMarkPath.AddPolygon(new Point[] { new Point(0, 0), new Point(0, -10), new Point(6, -10) });
+			this.rightMarkPath = new GraphicsPath();
+			this.rightMarkPath.AddPolygon(new Point[] { new Point(0, 0), new Point(0, -10), new Point(-6, -10) });
 		}
 		
 		/// <summary>
@@ -987,6 +998,7 @@ namespace BendLibrary.Controls
 			this.DoubleClick += new System.EventHandler(this.DiagramCanvas_DoubleClick);
 			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.DiagramCanvas_MouseMove);
 			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DiagramCanvas_MouseDown);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.DiagramCanvas_Paint);
 
 		}
 

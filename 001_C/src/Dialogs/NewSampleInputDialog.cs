@@ -60,6 +60,16 @@ namespace BendLibrary.Dialogs
 		/// </summary>
 		public int actualNewSampleInput;
 		/// <summary>
+		/// den Dialog anlegen: leere Probendaten, Schritt 1
+		/// </summary>
+		public NewSampleInputDialog(Form parent, BMFile bmfile)
+		{
+			this.parent = parent;
+			this.bmfile_ = bmfile;
+			this.data = new NewSampleArray();
+			this.actualNewSampleInput = 1;
+		}
+		/// <summary>
 		/// den Dialog starten
 		/// </summary>
 		public void start()
@@ -455,7 +465,7 @@ namespace BendLibrary.Dialogs
 			while(charge.Length < 20)
 				charge += " ";
 			object[] geometryNames = this.getGeometryNames();
-			for (int i = 0; i < geometryNames.Length; i++)
+			for (int i = 0; geometryNames != null && i < geometryNames.Length; i++)
 			{
 				if ((name == ((string)geometryNames[i]).Substring(0,10)) &&
 					(radiusc == Double.Parse(((string)geometryNames[i]).Substring(10), NumberStyles.Float, Constants.english)))

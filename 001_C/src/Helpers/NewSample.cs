@@ -28,6 +28,14 @@ namespace BendLibrary.Helpers {
         /// </summary>
         private xyz[] measureCoords;
 
+        /// <summary>
+        /// Legt ein Profil mit numPoints Messpunkten an, alle Punkte stehen auf (0, 0, 0).
+        /// </summary>
+        public NewSample(int numPoints) {
+            this.numPoints = numPoints;
+            this.measureCoords = new xyz[numPoints];
+        }
+
         #region Publicly public Functions for get & set measure coords
 
         /// <summary>

@@ -1,4 +1,5 @@
 namespace BendLibrary.Data {
+	using System;
 	using System.Collections;
 	
 	public class PipeCharge	{
@@ -61,6 +62,20 @@ namespace BendLibrary.Data {
 			}
 		}
 
+
+		internal void removedSampleAngle(double angle)	{
+			int samplesWithAngle=0;							//the leaving sample is still among them
+			foreach(PipeSample sample in samples)	{
+				if(Array.IndexOf(sample.PHIH,angle)>=0)	{
+					samplesWithAngle++;
+				}
+			}
+			int which=Array.IndexOf(geometryPointer.PHI,angle);
+			if(samplesWithAngle<=1 && which>=0)	{
+				MPHI[which]=0;
+				geometryPointer.removedChargeAngle(angle);
+			}
+		}
 
 		internal void removeAngle(int which)	{
 			if(which>=0 && which<DPHI.Length)	{

@@ -153,7 +153,7 @@ namespace BendLibrary.Config
 		#region paths
 
 		public static string WORKFILES_PATH = (string)Directory.GetCurrentDirectory().Clone() + 
-			"\\workfiles\\";
+			Path.DirectorySeparatorChar + "workfiles" + Path.DirectorySeparatorChar;
 
 
 		#endregion
@@ -164,12 +164,12 @@ namespace BendLibrary.Config
 		public static string TEMPCHARGESFILE_NAME = "basis";
 		public static string MATERIALSFILE_NAME = "Materialarten";
 		public static string EXTERNAL_PROG_1_PATH = (string)Directory.GetCurrentDirectory().Clone() +
-			"\\fortran\\";
+			Path.DirectorySeparatorChar + "fortran" + Path.DirectorySeparatorChar;
 		public static string EXTERNAL_PROG_1_NAME = "krise2.exe";
 		public static string LOGFILE_NAME = "BendWorker Logfile";
 		public static string CURVEPARAMETERSFILE = "curve";
 		public static string DOCUMENTATION_PATH = (string)Directory.GetCurrentDirectory().Clone() +
-			"\\doku\\";
+			Path.DirectorySeparatorChar + "doku" + Path.DirectorySeparatorChar;
 		#endregion
 
 

@@ -688,7 +688,7 @@ namespace BendLibrary.App
 		/// <param name="action">the event-action to perform</param>
 		public virtual void DBActionSelected(object sender, DBAction action)
 		{
-			if(action == DBAction.NewSample)
+			if(action == DBAction.NewEntry)
 			{
 				if(sender is System.Windows.Forms.Form)
 				{
