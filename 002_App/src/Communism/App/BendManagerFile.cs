@@ -30,6 +30,11 @@ namespace BendManager.App
 		
 		public event DialogClosedEventHandler dialogClosed;
 		
+		public BendManagerFile(MainWindow owner, string name) : base(owner, name)
+		{
+			owner_ = owner;
+		}
+		
 		public override string fileName 
 		{
 			get
@@ -111,6 +116,7 @@ namespace BendManager.App
 					dataBrowser_.MdiParent = owner_;
 					connectDataBrowserEvents(dataBrowser_);
 				}
+				dataBrowser_.Show();
 				updateDataBrowser(null, null);
 				dataBrowser_.selectFirstItems();
 			}
@@ -123,6 +129,7 @@ namespace BendManager.App
 				dataDiagram_.Text = "DataDiagram (" + fileName_ + ")";
 				dataDiagram_.MdiParent = owner_;
 				dataDiagram_.IntervalChanged += new BendLibrary.Events.IntervalEventHandler(dataDiagram__IntervalChanged);
+				dataDiagram_.Show();
 				updateDataDiagram(null, null);
 			}
 		}
@@ -533,7 +540,7 @@ namespace BendManager.App
 		{
 			// get inputs from dialogs, to fill out the data structure
 			
-			if(action == DBAction.ADD_SAMPLE)
+			if(action == DBAction.NewEntry)
 			{
 				// 1. invoke the apropriate dialog and fill out the samples properties
 				if(sender is Form && ((Form)sender).IsMdiContainer)
@@ -547,7 +554,7 @@ namespace BendManager.App
 				//2. relink the graphic portion with the data structure
 				updateDataBrowser(null, null);
 			}
-			else if(action == DBAction.EDIT_GEOM)
+			else if(action == DBAction.EditGeometry)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -558,7 +565,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Geometrie ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.EDIT_CHARGE)
+			else if(action == DBAction.EditCharge)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -569,7 +576,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Charge ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.EDIT_SAMPLE)
+			else if(action == DBAction.EditSample)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -580,7 +587,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Probe ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.DELETE_GEOM)
+			else if(action == DBAction.DeleteGeometry)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -591,7 +598,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Geometrie ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.DELETE_CHARGE)
+			else if(action == DBAction.DeleteCharge)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -602,7 +609,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Charge ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.DELETE_SAMPLE)
+			else if(action == DBAction.DeleteSample)
 			{
 				if(dataBrowser_ != null)
 				{
@@ -613,7 +620,7 @@ namespace BendManager.App
 					MessageBox.Show(this.owner_, "Es wurde keine Probe ausgewählt - bitte öffnen sie den DataBrowser.", "Fehler");
 				}
 			}
-			else if(action == DBAction.CHECK)
+			else if(action == DBAction.CheckDataBase)
 			{
 				this.checkDataBase();
 			}
@@ -699,7 +706,7 @@ namespace BendManager.App
 			}
 		
 			int errorAufgetreten = 0;
-			if(StringImporter.readFromStream(ref errorAufgetreten,10,true,sr))
+			if(StringImporter.readFromStream(out errorAufgetreten,10,true,sr))
 			{
 				if(errorAufgetreten != 0)
 				{
