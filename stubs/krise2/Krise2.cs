@@ -403,14 +403,20 @@ namespace Krise2
 			double c = NO_CURVE, n = NO_CURVE, d = NO_CURVE;
 			if(type == 1 && x.Length >= 3)
 			{
-				var power = Fit.Power(x, y);
-				var line = Fit.Line(x, y);
-				bool powerFits = !double.IsNaN(power.Item1) && !double.IsNaN(power.Item2);
-				var curve = Fit.Curve(x, y, (c0, n0, d0, phi) => c0 * Math.Pow(phi, n0) + d0,
-					powerFits ? power.Item1 : line.Item2, powerFits ? power.Item2 : 1.0, powerFits ? 0.0 : line.Item1);
-				c = curve.Item1;
-				n = curve.Item2;
-				d = curve.Item3;
+				// for a fixed exponent the curve is a line in phi^n: find the exponent in -3..5 whose line fits best
+				double best = double.MaxValue;
+				for(int step = -3000; step <= 5000; step++)
+				{
+					double deviation = squaredDeviation(x, y, step / 1000.0);
+					if(deviation < best)
+					{
+						best = deviation;
+						n = step / 1000.0;
+					}
+				}
+				var line = Fit.Line(powers(x, n), y);
+				c = line.Item2;
+				d = line.Item1;
 			}
 			else if(type == 2 && x.Length >= 2)
 			{
@@ -454,6 +460,24 @@ namespace Krise2
 				pc.curveParam.curve3abs = abs; pc.curveParam.curve3rel = rel;
 				pc.curveParam.curve3corr = c != NO_CURVE ? Correlation.Pearson(x, y) : 0.0;
 			}
+		}
+
+		private static double[] powers(double[] x, double exponent)
+		{
+			double[] result = new double[x.Length];
+			for(int i = 0; i < x.Length; i++)
+				result[i] = Math.Pow(x[i], exponent);
+			return result;
+		}
+
+		private static double squaredDeviation(double[] x, double[] y, double exponent)
+		{
+			double[] xn = powers(x, exponent);
+			var line = Fit.Line(xn, y);
+			double sum = 0.0;
+			for(int i = 0; i < x.Length; i++)
+				sum += Math.Pow(line.Item2 * xn[i] + line.Item1 - y[i], 2);
+			return isNumber(sum) ? sum : double.MaxValue;
 		}
 
 		private static bool isNumber(double value)

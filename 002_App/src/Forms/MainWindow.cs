@@ -83,9 +83,25 @@ namespace BendManager.Forms
 			menuViewDataDiagram.Checked = true;
 		}
 
-		protected override void OnLoad(EventArgs e)
+		/// <summary>
+		/// the area the MDI windows are arranged in: the client area of the MDI client
+		/// </summary>
+		public override Size trueClientSize
 		{
-			base.OnLoad(e);
+			get
+			{
+				foreach(Control control in Controls)
+				{
+					if(control is MdiClient)
+						return control.ClientSize;
+				}
+				return base.trueClientSize;
+			}
+		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
 			file.arrangeDialoges((int)WindowArrange.ARRANGE);
 		}
 
