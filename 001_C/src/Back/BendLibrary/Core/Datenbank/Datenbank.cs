@@ -961,6 +961,10 @@ namespace BendLibrary.Data
                     int range = 1 + pc.INDPR2 - pc.INDPR1;
                     pc.samples = allSamples.GetRange(pc.INDPR1 - 1, range);
                 }
+                else
+                {
+                    pc.samples = new ArrayList();
+                }
             }
 
             // Indizes von Geometrien umrechnen
@@ -970,6 +974,10 @@ namespace BendLibrary.Data
                 {
                     int range = 1 + pg.INDCH2 - pg.INDCH1;
                     pg.charges = allCharges.GetRange(pg.INDCH1 - 1, range);
+                }
+                else
+                {
+                    pg.charges = new ArrayList();
                 }
             }
 
