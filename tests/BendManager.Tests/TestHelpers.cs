@@ -117,6 +117,7 @@ namespace BendManager.Tests
 				if(form.Modal && form.Visible && !handled.Contains(form))
 				{
 					handled.Add(form);
+					form.Closed += new EventHandler(forget);		// a dialog may be shown again
 					shown.Add(describe(form));
 					if(answers.Count > 0)
 						answers.Dequeue()(form);
@@ -125,6 +126,12 @@ namespace BendManager.Tests
 					return;
 				}
 			}
+		}
+
+		private void forget(object sender, EventArgs e)
+		{
+			handled.Remove((Form)sender);
+			((Form)sender).Closed -= new EventHandler(forget);
 		}
 
 		private static IEnumerable<Form> openForms()
