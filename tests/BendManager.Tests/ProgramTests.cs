@@ -173,9 +173,7 @@ namespace BendManager.Tests
 		{
 			DiagramCanvas canvas = diagram.diagramCanvas;
 			Bitmap bitmap = new Bitmap(canvas.ClientSize.Width, canvas.ClientSize.Height);
-			Graphics g = Graphics.FromImage(bitmap);
-			g.Clear(Color.White);
-			canvas.DiagramCanvas_Paint(canvas, new PaintEventArgs(g, canvas.ClientRectangle));
+			canvas.DrawToBitmap(bitmap, canvas.ClientRectangle);
 			int count = 0;
 			for(int x = 0; x < bitmap.Width; x++)
 				for(int y = 0; y < bitmap.Height; y++)

@@ -211,9 +211,7 @@ namespace BendManager.Forms
 			{
 				sr.Close();
 			}
-			file.initDialog((int)DialogToHide.DIA_HIDE_DATABROWSER | (int)DialogToHide.DIA_HIDE_DATADIAGRAM);
-			menuViewDataBrowser.Checked = true;
-			menuViewDataDiagram.Checked = true;
+			file.updateDataBrowser(this, EventArgs.Empty);
 			return true;
 		}
 
