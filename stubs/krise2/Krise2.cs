@@ -331,7 +331,7 @@ namespace Krise2
 		/// per target angle: DPHI the mean springback of the charge's samples, MPHI their number,
 		/// STREU1 the smallest and STREU2 the largest springback (-1 where no sample measures the angle)
 		/// </summary>
-		public static void computeCharge(PipeGeometry pg, PipeCharge pc)
+		private static void computeCharge(PipeGeometry pg, PipeCharge pc)
 		{
 			for(int I = 0; I < pg.n; I++)
 			{
@@ -387,7 +387,7 @@ namespace Krise2
 		/// fits the curve of the given type to the points (PHI, DPHI) of the charge with MPHI > 0
 		/// inside the geometry's interval of that curve type
 		/// </summary>
-		public static void fit(PipeGeometry pg, PipeCharge pc, int type)
+		private static void fit(PipeGeometry pg, PipeCharge pc, int type)
 		{
 			ArrayList xs = new ArrayList(), ys = new ArrayList();
 			for(int I = 0; I < pg.n; I++)
