@@ -27,7 +27,6 @@ namespace BendManager.Tests
 		private static void fillStep1(NewSampleInput step1, string name, string radius, int bends, int measures)
 		{
 			step1.comboBox1.Text = name;
-			step1.setRadius(0);
 			((TextBox)step1.Controls["textBox1"]).Text = radius;
 			step1.comboBox2.Text = "CH-N";
 			step1.numericUpDown1.Value = bends;
