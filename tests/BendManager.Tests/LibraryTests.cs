@@ -154,6 +154,57 @@ namespace BendManager.Tests
 			Assert.Equal(1.5, chA.DPHI[0], 3);
 		}
 
+		private static PipeCharge newCharge(DataBase db, int geometry, string name, params int[] samples)
+		{
+			PipeCharge pc = new PipeCharge();
+			pc.CHSPEZ = name.PadRight(20);
+			pc.N = ((PipeGeometry)db.allGeometries[geometry]).n;
+			pc.DPHI = new double[pc.N];
+			pc.MPHI = new int[pc.N];
+			pc.STREU1 = new double[pc.N];
+			pc.STREU2 = new double[pc.N];
+			pc.samples = new System.Collections.ArrayList();
+			foreach(int sample in samples)
+				pc.samples.Add(((PipeSample)db.allSamples[sample]).Clone());
+			return pc;
+		}
+
+		private static string[] namesOf(System.Collections.ArrayList records)
+		{
+			string[] names = new string[records.Count];
+			for(int i = 0; i < names.Length; i++)
+				names[i] = (records[i] is PipeCharge ? ((PipeCharge)records[i]).CHSPEZ : ((PipeSample)records[i]).PROBSPEZ).TrimEnd();
+			return names;
+		}
+
+		[Fact]
+		public void inserting_charges_and_samples_keeps_counts_and_indices()
+		{
+			DataBase db = TestFiles.fixture();
+			PipeGeometry rohr1 = (PipeGeometry)db.allGeometries[0];
+
+			PipeSample s5 = db.getSampleCopy(0, 0, 0);
+			s5.PROBSPEZ = "S5".PadRight(80);
+			Assert.True(db.insertSample(0, 0, s5));		// CH-A is followed by CH-B
+			assertConsistent(db, 2, 3, 5);
+			Assert.Equal(new string[] { "S1", "S2", "S5" }, namesOf(((PipeCharge)rohr1.charges[0]).samples));
+			Assert.Equal(new string[] { "S3" }, namesOf(((PipeCharge)rohr1.charges[1]).samples));
+
+			Assert.True(db.insertCharge(0, newCharge(db, 0, "CH-D", 0, 3)));		// ROHR1 is followed by ROHR2
+			assertConsistent(db, 2, 4, 7);
+			Assert.Equal(new string[] { "CH-A", "CH-B", "CH-D" }, namesOf(rohr1.charges));
+			Assert.Equal(new string[] { "S1", "S3" }, namesOf(((PipeCharge)rohr1.charges[2]).samples));
+			Assert.Equal(new string[] { "S4" }, namesOf(((PipeCharge)((PipeGeometry)db.allGeometries[1]).charges[0]).samples));
+
+			PipeSample s4 = db.getSampleCopy(1, 0, 0);
+			Assert.True(db.deleteCharge(1, 0));
+			PipeCharge chE = newCharge(db, 1, "CH-E");
+			chE.samples.Add(s4);
+			Assert.True(db.insertCharge("ROHR2", 40, chE));		// ROHR2 has no charge left
+			assertConsistent(db, 2, 4, 7);
+			Assert.Equal(new string[] { "CH-E" }, namesOf(((PipeGeometry)db.allGeometries[1]).charges));
+		}
+
 		[Fact]
 		public void sample_angle_is_the_springback_of_its_bend()
 		{
@@ -222,6 +273,41 @@ namespace BendManager.Tests
 			Assert.Equal("2         3            0.00000 180.00000", lines[7]);
 		}
 
+		[Fact]
+		public void a_saved_integer_field_may_hold_a_decimal_part()
+		{
+			int value;
+			StreamReader sr = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("       3.5      2,75        xx")));
+
+			Assert.True(StringImporter.readFromStream(out value, 10, true, sr));
+			Assert.Equal(3, value);
+			Assert.True(StringImporter.readFromStream(out value, 10, true, sr));
+			Assert.Equal(2, value);
+			Assert.False(StringImporter.readFromStream(out value, 10, true, sr));
+		}
+
+		/// <summary>
+		/// a writer whose stream takes only a few bytes: each write past them fails
+		/// </summary>
+		private static StreamWriter fullDisk()
+		{
+			StreamWriter sw = new StreamWriter(new MemoryStream(new byte[100]));
+			sw.AutoFlush = true;
+			return sw;
+		}
+
+		[Fact]
+		public void a_failed_write_is_reported_for_the_database_and_the_temp_charges()
+		{
+			BMFile file = fileOf(TestFiles.bm1(TestFiles.basisText(), 1));
+			Assert.False(file.exportDataBase(fullDisk()));
+
+			TempChargesFile charges = new TempChargesFile();
+			charges.insertCharge(entry("CH-A", 1));
+			charges.insertCharge(entry("CH-B", 2));
+			Assert.False(charges.exportTempCharges(fullDisk()));
+		}
+
 		private static TempEntry entry(string charge, double c2)
 		{
 			TempEntry entry = new TempEntry();
@@ -257,6 +343,14 @@ namespace BendManager.Tests
 			Assert.True(copy.getCurveParameters(2, "ROHR1     ", 25, "CH-A".PadRight(20), out c, out n, out d));
 			Assert.Equal(new double[] { 3, 1.25, -0.5 }, new double[] { c, n, d });
 			Assert.False(copy.getCurveParameters(2, "ROHR1     ", 25, "CH-C".PadRight(20), out c, out n, out d));
+
+			string[] lines = File.ReadAllLines(path);
+			lines[9] = "xx";		// the radius of the second entry
+			File.WriteAllLines(path, lines);
+			sr = new StreamReader(path);
+			ParseFileException pe = Assert.Throws<ParseFileException>(delegate { copy.readFromStream(sr); });
+			sr.Close();
+			Assert.Equal(10, pe.errorLine);
 		}
 	}
 }

@@ -337,6 +337,24 @@ namespace BendManager.Tests
 		}
 
 		[Fact]
+		public void a_sample_with_a_coordinate_that_is_no_number_is_not_saved()
+		{
+			open(TestFiles.basisText());
+			EditSampleDialog dialog = new EditSampleDialog(0, 0, window.file.getSampleCopy(0, 0, 0), window.file);
+			dialog.Show();
+			dialog.textBox1.Text = "S1 neu";
+			dialog.zTexts[0].Text = "null";		// the angles stay as they were
+			using(ModalAnswers answers = new ModalAnswers())
+			{
+				ModalAnswers.button(dialog, "Änderung speichern").PerformClick();
+
+				Assert.Contains("Mindestens eine Koordinate ist keine gültige Zahl", answers.shown[0]);
+			}
+			Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
+			dialog.Close();
+		}
+
+		[Fact]
 		public void deleting_asks_first_and_the_selection_falls_back_to_an_existing_item()
 		{
 			open(TestFiles.basisText());
@@ -382,6 +400,23 @@ namespace BendManager.Tests
 				click("Datenbank", "Datenbank prüfen");
 				Assert.Contains("Fehler in Datenbank (Error 1)", answers.shown[1]);
 				Assert.Contains("der Winkel 50 ist kein Sollwinkel der Geometrie 1", answers.shown[1]);
+			}
+		}
+
+		[Fact]
+		public void a_calculator_that_writes_no_result_is_reported()
+		{
+			open(TestFiles.basisText());
+			string calculator = ProgramConfiguration.EXTERNAL_PROG_1_PATH + ProgramConfiguration.EXTERNAL_PROG_1_NAME;
+			File.WriteAllText(calculator, "#!/bin/sh\nexit 0\n");		// ends without error.dat and rlog.dat
+			System.Diagnostics.Process.Start("chmod", "+x " + calculator).WaitForExit();
+			using(ModalAnswers answers = new ModalAnswers())
+			{
+				click("Datenbank", "Datenbank prüfen");
+				Assert.False(((BendLibrary.App.BMFile)window.file).checkDataBase());
+
+				Assert.Contains("error.dat\" konnte nicht geöffnet werden", answers.shown[0]);
+				Assert.Contains("error.dat\" konnte nicht geöffnet werden", answers.shown[1]);
 			}
 		}
 

@@ -512,7 +512,7 @@ namespace BendLibrary.Dialogs
 				{
 					string filename = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "BASIS.DAT";
 					string filename2 = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "RBPARAM.DAT";
-					FileStream bendDBFileStream = System.IO.File.Open(filename,FileMode.Create);
+					FileStream bendDBFileStream = BMFile.openFile(filename,FileMode.Create);
 					if(bendDBFileStream == null)
 					{
 						new ErrorDialog("Kann Datenbank nicht speichern. Die Datei \""+filename+"\" konnte nicht angelegt werden.").ShowDialog(input4);
@@ -545,7 +545,7 @@ namespace BendLibrary.Dialogs
 							}
 						}
 					}
-					FileStream bendDBFileStream2 = System.IO.File.Open(filename2,FileMode.Create);
+					FileStream bendDBFileStream2 = BMFile.openFile(filename2,FileMode.Create);
 					if(bendDBFileStream2 == null)
 					{
 						new ErrorDialog("Kann Datenbank nicht speichern. Die Datei \""+filename2+"\" konnte nicht angelegt werden.").ShowDialog(input4);
@@ -574,7 +574,7 @@ namespace BendLibrary.Dialogs
 				proc.WaitForExit();
 				{
 					string filename = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "BASIS.DAT";
-					FileStream bendDBFileStream = System.IO.File.Open(filename,FileMode.Open);
+					FileStream bendDBFileStream = BMFile.openFile(filename,FileMode.Open);
 					if(bendDBFileStream == null)
 					{
 						new ErrorDialog("Kann Datenbank nicht speichern. Die Datei \""+filename+"\" konnte nicht geöffnet werden.").ShowDialog(input4);
@@ -610,7 +610,7 @@ namespace BendLibrary.Dialogs
 				}
 				{
 					string filename = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "error.dat";
-					FileStream bendDBFileStream = System.IO.File.Open(filename,FileMode.Open);
+					FileStream bendDBFileStream = BMFile.openFile(filename,FileMode.Open);
 					if(bendDBFileStream == null)
 					{
 						new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+filename+"\" konnte nicht geöffnet werden.").ShowDialog(input4);

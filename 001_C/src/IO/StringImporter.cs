@@ -41,8 +41,8 @@ namespace BendLibrary.IO {
 
             if (saveMode) {
                 double temp;
-                if (!double.TryParse(result, System.Globalization.NumberStyles.Integer, Config.Constants.german, out temp) &&
-                    !double.TryParse(result, System.Globalization.NumberStyles.Integer, Config.Constants.english, out temp)){
+                if (!double.TryParse(result, System.Globalization.NumberStyles.Float, Config.Constants.german, out temp) &&
+                    !double.TryParse(result, System.Globalization.NumberStyles.Float, Config.Constants.english, out temp)){
                     
                     intValue = 0;
                     return false;
@@ -115,8 +115,8 @@ namespace BendLibrary.IO {
 
             if (saveMode) {
                 double temp;
-                if (!double.TryParse(work, NumberStyles.Integer, Config.Constants.german, out temp) &&
-                    !double.TryParse(work, NumberStyles.Integer, Config.Constants.english, out temp)){
+                if (!double.TryParse(work, NumberStyles.Float, Config.Constants.german, out temp) &&
+                    !double.TryParse(work, NumberStyles.Float, Config.Constants.english, out temp)){
                     
                     intValue = 0;
                     return false;

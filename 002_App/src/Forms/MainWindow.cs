@@ -155,8 +155,19 @@ namespace BendManager.Forms
 		public void saveFile(string path)
 		{
 			StreamWriter sw = new StreamWriter(path);
-			file.writeToStream(sw);
-			sw.Close();
+			try
+			{
+				file.writeToStream(sw);
+			}
+			catch(IOException)
+			{
+				new ErrorDialog("Die Datei konnte nicht nach \"" + path + "\" gespeichert werden.").ShowDialog(this);
+				return;
+			}
+			finally
+			{
+				sw.Close();
+			}
 			file.fileName = Path.GetFileName(path);
 			file.filePath = Path.GetDirectoryName(Path.GetFullPath(path));
 			file.hasBeenSaved = true;

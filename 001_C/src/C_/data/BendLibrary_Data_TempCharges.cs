@@ -5,6 +5,7 @@ namespace BendLibrary.Data	{
 	using BendLibrary.IO;
 	using BendLibrary.Helpers;
 	using BendLibrary.Config;
+	using BendLibrary.Exceptions;
 
 	[Serializable()]
 	public class TempCharges	{
@@ -27,7 +28,9 @@ namespace BendLibrary.Data	{
 
 		public void save(StreamWriter sw)	{
 			foreach(TempEntry entry in allEntries)	{
-				writeNextEntry(entry,sw);
+				if(!writeNextEntry(entry,sw))	{
+					throw new IOException("Die temporären Chargen konnten nicht vollständig geschrieben werden.");
+				}
 			}
 		}
 
@@ -78,7 +81,10 @@ namespace BendLibrary.Data	{
 				return temp;
 			}
 			catch	{
-				return null;
+				ParseFileException exc=new ParseFileException();
+				exc.errorLine=parseCounter;
+				exc.hint=exc.hint+"Der Fehler entstand beim Lesen der temporären Chargen.\n";
+				throw exc;
 			}
 		}								//1||EOF: null
 

@@ -102,6 +102,26 @@ namespace BendLibrary.App
 
 		#region treatement of files
 
+		/// <summary>
+		/// opens a file of the external application
+		/// </summary>
+		/// <returns>the stream, or null if the file does not exist or cannot be opened or created</returns>
+		public static FileStream openFile(string fileName, FileMode mode)
+		{
+			try
+			{
+				return File.Open(fileName,mode);
+			}
+			catch(IOException)
+			{
+				return null;
+			}
+			catch(UnauthorizedAccessException)
+			{
+				return null;
+			}
+		}
+
 		//-----------------------REEVALUATION begin-----------------//
 		
 		/// <summary>
@@ -223,7 +243,7 @@ namespace BendLibrary.App
 			string rbpFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH+"RBPARAM.DAT";
 
 			// first save the base into the external app directory;
-			FileStream inOut = File.Open(basisFileName,FileMode.Create);
+			FileStream inOut = openFile(basisFileName,FileMode.Create);
 			if(inOut == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+basisFileName+"\" konnte nicht angelegt werden.").ShowDialog();
@@ -248,7 +268,7 @@ namespace BendLibrary.App
 			sw.Close();
 			inOut.Close();
 			// copy the RBP.DAT data-file here
-			FileStream inOut2 = File.Open(rbpFileName,FileMode.Create);
+			FileStream inOut2 = openFile(rbpFileName,FileMode.Create);
 			if(inOut2 == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+rbpFileName+"\" konnte nicht angelegt werden.").ShowDialog();
@@ -269,7 +289,7 @@ namespace BendLibrary.App
 			System.Diagnostics.Process p = System.Diagnostics.Process.Start(ProgramConfiguration.EXTERNAL_PROG_1_PATH+ProgramConfiguration.EXTERNAL_PROG_1_NAME);
 			p.WaitForExit();
 			// import the changes into the datbase knowing first that no error has been occured
-			FileStream inOut3 = File.Open(basisFileName,FileMode.Open);
+			FileStream inOut3 = openFile(basisFileName,FileMode.Open);
 			if(inOut3 == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+basisFileName+"\" konnte nicht geöffnet werden.").ShowDialog();
@@ -721,7 +741,7 @@ namespace BendLibrary.App
 			string logFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH+"rlog.dat";
 
 			// first save the base into the external app directory;
-			FileStream inOut = File.Open(basisFileName,FileMode.Create);
+			FileStream inOut = openFile(basisFileName,FileMode.Create);
 			if(inOut == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+basisFileName+"\" konnte nicht angelegt werden.").ShowDialog();
@@ -747,7 +767,7 @@ namespace BendLibrary.App
 			inOut.Close();
 
 			// copy the RBP.DAT data-file here
-			FileStream inOut2 = File.Open(rbpFileName,FileMode.Create);
+			FileStream inOut2 = openFile(rbpFileName,FileMode.Create);
 			if(inOut2 == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+rbpFileName+"\" konnte nicht angelegt werden.").ShowDialog();
@@ -769,7 +789,7 @@ namespace BendLibrary.App
 			System.Diagnostics.Process p = System.Diagnostics.Process.Start(ProgramConfiguration.EXTERNAL_PROG_1_PATH+ProgramConfiguration.EXTERNAL_PROG_1_NAME);
 			p.WaitForExit();
 			// and check for errors
-			FileStream inOut3 = File.Open(errorFileName,FileMode.Open);
+			FileStream inOut3 = openFile(errorFileName,FileMode.Open);
 			if(inOut3 == null)
 			{
 				new ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \""+errorFileName+"\" konnte nicht geöffnet werden.").ShowDialog();
@@ -789,7 +809,7 @@ namespace BendLibrary.App
 				{
 					bool moreInfoFlag = false;
 					string[] moreInfoStr = null;
-					FileStream inOut4 = File.Open(logFileName,FileMode.Open);
+					FileStream inOut4 = openFile(logFileName,FileMode.Open);
 					StreamReader sr2;
 					if(inOut4 != null)
 					{
@@ -801,8 +821,8 @@ namespace BendLibrary.App
 								moreInfoFlag = true;
 						}
 						sr2.Close();
+						inOut4.Close();
 					}
-					inOut4.Close();
 					string errStr = "Fehler in Datenbank (Error "+error.ToString() + ")";
 					if(moreInfoFlag)
 						new ErrorDialog(moreInfoStr,"Fehler",errStr).ShowDialog();

@@ -635,7 +635,7 @@ namespace BendManager.App
 			string db2 =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "error.dat";
 			string db3 =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "rlog.dat";
 		
-			FileStream fs = File.Open(db, FileMode.Create);
+			FileStream fs = openFile(db, FileMode.Create);
 			if(fs == null)
 			{
 				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db + "\" konnte nicht angelegt werden.")).ShowDialog();
@@ -665,7 +665,7 @@ namespace BendManager.App
 				fs.Close();
 			}
 			
-			FileStream fs1 = File.Open(db1, FileMode.Create);
+			FileStream fs1 = openFile(db1, FileMode.Create);
 			if(fs1 == null)
 			{
 				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db1 + "\" konnte nicht angelegt werden.")).ShowDialog();
@@ -690,7 +690,7 @@ namespace BendManager.App
 			p.WaitForExit();
 		
 			// read the result of the FT-Process
-			FileStream fs2 = File.Open(db2, FileMode.Open);
+			FileStream fs2 = openFile(db2, FileMode.Open);
 			if(fs2 == null)
 			{
 				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db2 + "\" konnte nicht geöffnet werden.")).ShowDialog();
@@ -713,7 +713,7 @@ namespace BendManager.App
 					bool gotFile = false;
 					String[] listOfErrors = null;
 					
-					FileStream fs3 = File.Open(db3, FileMode.Open);
+					FileStream fs3 = openFile(db3, FileMode.Open);
 					if(fs3 != null)
 					{
 						StreamReader sr_ = new StreamReader(fs3);
@@ -726,8 +726,8 @@ namespace BendManager.App
 							}
 						}
 						sr_.Close();
+						fs3.Close();
 					}
-					fs3.Close();
 				
 					String error = "Fehler in Datenbank (Error " + errorAufgetreten.ToString() + ")";
 					if(gotFile)

@@ -657,17 +657,32 @@ namespace BendLibrary.Data
             if (newCharge.samples.Count <= 0)
                 return false;
 
-            // Charge in den Arrays anhängen
-            int indpr1 = ((PipeCharge)parent.charges[parent.charges.Count - 1]).INDPR2 + 1;
-            int indpr2 = indpr1 + newCharge.samples.Count - 1;
+            // Charge in den Arrays hinter der letzten Charge der Geometrie (ohne Chargen: hinter denen der Geometrien davor) anhängen
+            int indch = parent.INDCH2 + 1;
+            if (parent.INDCH2 == 0)
+            {
+                indch = 1;
+                for (int i = 0; allGeometries[i] != parent; i++)
+                    indch += ((PipeGeometry)allGeometries[i]).charges.Count;
+            }
 
             ncha++;
-            npro += indpr2 - indpr1 + 1;
 
-            newCharge.INDPR1 = indpr1;
-            newCharge.INDPR2 = indpr1 - 1;
+            // zunächst ohne Proben; insertSample zählt sie in npro
+            newCharge.INDPR1 = 0;
+            newCharge.INDPR2 = 0;
 
-            allCharges.Add(newCharge);
+            allCharges.Insert(indch - 1, newCharge);
+            foreach (PipeGeometry pg in allGeometries)
+            {
+                if (pg.INDCH1 >= indch)
+                    pg.INDCH1 += 1;
+                if (pg.INDCH2 >= indch)
+                    pg.INDCH2 += 1;
+            }
+            if (parent.INDCH1 == 0)
+                parent.INDCH1 = indch;
+            parent.INDCH2 = indch;
 
             // Proben in den Arrays anhängen. Proben zeigen auf ihre Eltern!
             foreach (PipeSample s in newCharge.samples)
@@ -734,23 +749,32 @@ namespace BendLibrary.Data
             // Proben in den Arrays anhängen
             npro += 1;
 
-            // die Länge des Chargenarrays ist die neue zu belegende Position des PipeSamples
+            // die Position hinter der letzten Probe der Charge (ohne Proben: hinter denen der Chargen davor) ist die neue zu belegende Position des PipeSamples
             int newplace = parent.INDPR2 + 1;
+            if (parent.INDPR2 == 0)
+            {
+                newplace = 1;
+                for (int i = 0; allCharges[i] != parent; i++)
+                    newplace += ((PipeCharge)allCharges[i]).samples.Count;
+            }
 
-            parent.samples.Add(newSample);
+            allSamples.Insert(newplace - 1, newSample);
             // Verweise in Charge und Geometry korrigieren
             foreach (PipeCharge pc in allCharges)
             {
 
-                if (pc.INDPR1 > newplace)
+                if (pc.INDPR1 >= newplace)
                 {
                     pc.INDPR1 += 1;
                 }
-                if (pc.INDPR2 > newplace)
+                if (pc.INDPR2 >= newplace)
                 {
                     pc.INDPR2 += 1;
                 }
             }
+            if (parent.INDPR1 == 0)
+                parent.INDPR1 = newplace;
+            parent.INDPR2 = newplace;
 
             arrangeInternalReferences();
 
@@ -1073,11 +1097,11 @@ namespace BendLibrary.Data
             IEnumerator enumGeom = null;
             IEnumerator enumCharge = null;
 
-            writeHeader(sw);
+            bool written = writeHeader(sw);
 
             foreach (PipeGeometry pipeGeometry in allGeometries)
             {
-                writeGeometry(sw, pipeGeometry);
+                written &= writeGeometry(sw, pipeGeometry);
             }
 
             enumGeom = allGeometries.GetEnumerator();
@@ -1086,7 +1110,7 @@ namespace BendLibrary.Data
                 pipeGeom = (PipeGeometry)enumGeom.Current;
                 foreach (PipeCharge pipeCharge2 in pipeGeom.charges)
                 {
-                    writeCharge(sw, pipeCharge2);
+                    written &= writeCharge(sw, pipeCharge2);
                 }
             }
 
@@ -1100,10 +1124,12 @@ namespace BendLibrary.Data
                     pipeCharge = (PipeCharge)enumCharge.Current;
                     foreach (PipeSample pipeSample in pipeCharge.samples)
                     {
-                        writeSample(sw, pipeSample);
+                        written &= writeSample(sw, pipeSample);
                     }
                 }
             }
+            if (!written)
+                throw new IOException("Die Datenbank konnte nicht vollständig geschrieben werden.");
         }
 
         #region Import-Filter-Funktionen

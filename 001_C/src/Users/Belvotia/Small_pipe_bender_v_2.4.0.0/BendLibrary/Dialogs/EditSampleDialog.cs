@@ -586,8 +586,8 @@ namespace BendLibrary.Dialogs
 			return false;
 		}
 
-		// speichert die geänderten Koordinaten und die Bezeichnung in das Datenbank-Objekt
-		private void modifyPipeSample() 
+		// speichert die geänderten Koordinaten und die Bezeichnung in das Datenbank-Objekt; false, wenn ein Wert ungültig ist
+		private bool modifyPipeSample() 
 		{
 			double angle;
 			bool flag = true;
@@ -653,6 +653,7 @@ namespace BendLibrary.Dialogs
 				}
 				sampleReference.PROBSPEZ = string.Copy( this.textBox1.Text );
 			}
+			return flag;
 		}
 
 		private bool testName() 
@@ -726,7 +727,12 @@ namespace BendLibrary.Dialogs
 			}
 			if(testAngles() && testName()) 
 			{
-				modifyPipeSample(); 
+				if(!modifyPipeSample())
+				{
+					ErrorDialog d = new ErrorDialog("Die Änderung konnte nicht gespeichert werden. Mindestens eine Koordinate ist keine gültige Zahl.");
+					d.ShowDialog(this);
+					return;
+				}
 				this.DialogResult = System.Windows.Forms.DialogResult.OK;
 				this.Close();
 			}
