@@ -58,7 +58,7 @@ namespace BendLibrary.Config
 
 		public const string DATABASE_FILE_EXT = "dat";
 		public const string COMMAND_FILE_EXT = "dat";
-		public const string BendLibrary_FILE_EXT = "bm1";
+		public const string BMFILE_FILE_EXT = "bm1";
 		public const string TEMPCHARGESFILE_FILE_EXT = "neu";
 		public const string MATERIALSFILE_FILE_EXT = "txt";
 		public const string LOGFILE_FILE_EXT = "txt";

@@ -407,10 +407,10 @@ namespace BendLibrary.Data
             string chargeNameTemp = String.Copy(chargeName);
             while (chargeNameTemp.Length < 20)
                 chargeNameTemp += " ";
-            ArrayList probenListe = pg.charges;
-            for (int i = 0; i < probenListe.Count; i++)
+            ArrayList chargenListe = pg.charges;
+            for (int i = 0; i < chargenListe.Count; i++)
             {
-                if (((PipeCharge)probenListe[i]).CHSPEZ == chargeNameTemp)
+                if (((PipeCharge)chargenListe[i]).CHSPEZ == chargeNameTemp)
                 {
                     return i;
                 }

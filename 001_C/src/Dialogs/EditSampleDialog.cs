@@ -283,9 +283,9 @@ namespace BendLibrary.Dialogs
 				this.Controls.Add(lab);
 			}
 
-			foreach(TextBox boo in xTexts) 
+			foreach(TextBox box in xTexts) 
 			{
-				this.Controls.Add(boo);
+				this.Controls.Add(box);
 			}
 
 			foreach(Label lab in yLabels) 
@@ -293,9 +293,9 @@ namespace BendLibrary.Dialogs
 				this.Controls.Add(lab);
 			}
 
-			foreach(TextBox boo in yTexts) 
+			foreach(TextBox box in yTexts) 
 			{
-				this.Controls.Add(boo);
+				this.Controls.Add(box);
 			}
 
 			foreach(Label lab in zLabels) 
@@ -303,9 +303,9 @@ namespace BendLibrary.Dialogs
 				this.Controls.Add(lab);
 			}
 
-			foreach(TextBox boo in zTexts) 
+			foreach(TextBox box in zTexts) 
 			{
-				this.Controls.Add(boo);
+				this.Controls.Add(box);
 			}
 
 			// position and text of difference, labels, etc.
@@ -355,14 +355,14 @@ namespace BendLibrary.Dialogs
 					this.Controls.Add(lab);
 				}
 
-				foreach(TextBox boo in wTexts) 
+				foreach(TextBox box in wTexts) 
 				{
-					this.Controls.Add(boo);
+					this.Controls.Add(box);
 				}
 
-				foreach(TextBox boo in dTexts) 
+				foreach(TextBox box in dTexts) 
 				{
-					this.Controls.Add(boo);
+					this.Controls.Add(box);
 				}
 
 				this.Controls.Add(diffLabel);

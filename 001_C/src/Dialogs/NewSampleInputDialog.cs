@@ -633,8 +633,8 @@ namespace BendLibrary.Dialogs
 								if(number != 0)
 								{
 									//Die Datei rlog.dat komplett auslesen, wenn existent
-									string[] a = null;
-									bool b = false;
+									string[] listOfErrors = null;
+									bool gotFile = false;
 									string filename2 = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "rlog.dat";
 									FileStream bendDBFileStream2 = System.IO.File.Exists(filename2) ? System.IO.File.Open(filename2,FileMode.Open) : null;
 									if(bendDBFileStream2 != null)
@@ -642,16 +642,16 @@ namespace BendLibrary.Dialogs
 										StreamReader bendDBStreamReader2 = new StreamReader(bendDBFileStream2);
 										if(bendDBStreamReader2 != null)
 										{
-											a = StringImporter.readLinesFromStream(bendDBStreamReader2);
-											if(a.Length > 0)
-												b= true;
+											listOfErrors = StringImporter.readLinesFromStream(bendDBStreamReader2);
+											if(listOfErrors.Length > 0)
+												gotFile= true;
 										}
 										bendDBStreamReader2.Close();
 										bendDBFileStream2.Close();
 									}
 									string fehlermeldung = "Fehler in Datenbank (Error " + number.ToString() + ")";
-									if(b==true)
-										new ErrorDialog(a, "Fehler",fehlermeldung).ShowDialog(input4);
+									if(gotFile==true)
+										new ErrorDialog(listOfErrors, "Fehler",fehlermeldung).ShowDialog(input4);
 									else
 										new ErrorDialog(fehlermeldung, "Fehler",fehlermeldung).ShowDialog(input4);
 									bendDBStreamReader.Close();

@@ -630,22 +630,22 @@ namespace BendManager.App
 		{
 			// export anew, to seure correct content of database
 			System.IO.Directory.SetCurrentDirectory(ProgramConfiguration.EXTERNAL_PROG_1_PATH);
-			string db =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "BASIS.DAT";
-			string db1 =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "RBPARAM.DAT";
-			string db2 =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "error.dat";
-			string db3 =		ProgramConfiguration.EXTERNAL_PROG_1_PATH + "rlog.dat";
+			string basisFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "BASIS.DAT";
+			string rbpFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "RBPARAM.DAT";
+			string errorFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "error.dat";
+			string logFileName = ProgramConfiguration.EXTERNAL_PROG_1_PATH + "rlog.dat";
 		
-			FileStream fs = openFile(db, FileMode.Create);
+			FileStream fs = openFile(basisFileName, FileMode.Create);
 			if(fs == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db + "\" konnte nicht angelegt werden.")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + basisFileName + "\" konnte nicht angelegt werden.")).ShowDialog();
 				return false;
 			}
 		
 			StreamWriter sw = new StreamWriter(fs);
 			if(sw == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Schreibrechte zum Anlegen der Datei \"" + db + "\"!")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Schreibrechte zum Anlegen der Datei \"" + basisFileName + "\"!")).ShowDialog();
 				fs.Close();
 				return false;
 			}
@@ -665,17 +665,17 @@ namespace BendManager.App
 				fs.Close();
 			}
 			
-			FileStream fs1 = openFile(db1, FileMode.Create);
+			FileStream fs1 = openFile(rbpFileName, FileMode.Create);
 			if(fs1 == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db1 + "\" konnte nicht angelegt werden.")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + rbpFileName + "\" konnte nicht angelegt werden.")).ShowDialog();
 				return false;
 			}
 		
 			StreamWriter sw_ = new StreamWriter(fs1);
 			if(sw_ == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Schreibrechte zum Anlegen der Datei \"" + db1 + "\"!")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Schreibrechte zum Anlegen der Datei \"" + rbpFileName + "\"!")).ShowDialog();
 				fs1.Close();
 				return false;
 			}
@@ -690,17 +690,17 @@ namespace BendManager.App
 			p.WaitForExit();
 		
 			// read the result of the FT-Process
-			FileStream fs2 = openFile(db2, FileMode.Open);
+			FileStream fs2 = openFile(errorFileName, FileMode.Open);
 			if(fs2 == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + db2 + "\" konnte nicht geöffnet werden.")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Die Datei \"" + errorFileName + "\" konnte nicht geöffnet werden.")).ShowDialog();
 				return false;
 			}
 		
 			StreamReader sr = new StreamReader(fs2);
 			if(sr == null)
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Leserechte zum Anlegen der Datei \"" + db2 + "\"!")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Es bestehen keine Leserechte zum Anlegen der Datei \"" + errorFileName + "\"!")).ShowDialog();
 				fs2.Close();
 				return false;
 			}
@@ -713,7 +713,7 @@ namespace BendManager.App
 					bool gotFile = false;
 					String[] listOfErrors = null;
 					
-					FileStream fs3 = openFile(db3, FileMode.Open);
+					FileStream fs3 = openFile(logFileName, FileMode.Open);
 					if(fs3 != null)
 					{
 						StreamReader sr_ = new StreamReader(fs3);
@@ -746,7 +746,7 @@ namespace BendManager.App
 			}
 			else
 			{
-				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Der Inhalt der Datei \"" + db2 + "\" konnte nicht richtig interpretiert werden!")).ShowDialog();
+				(new BendLibrary.Dialogs.ErrorDialog("Fehler beim Ausführen des Befehls. Der Inhalt der Datei \"" + errorFileName + "\" konnte nicht richtig interpretiert werden!")).ShowDialog();
 				sr.Close();
 				fs2.Close();
 				return false;

@@ -176,7 +176,7 @@ namespace BendManager.Forms
 		private void menuFileOpen_Click(object sender, System.EventArgs e)
 		{
 			OpenFileDialog ofd = new OpenFileDialog();
-			ofd.Filter = "BendManager-Dateien (*." + Constants.BendLibrary_FILE_EXT + ")|*." + Constants.BendLibrary_FILE_EXT + "|Alle Dateien (*.*)|*.*";
+			ofd.Filter = "BendManager-Dateien (*." + Constants.BMFILE_FILE_EXT + ")|*." + Constants.BMFILE_FILE_EXT + "|Alle Dateien (*.*)|*.*";
 			if(ofd.ShowDialog(this) == DialogResult.OK)
 			{
 				openFile(ofd.FileName);
@@ -194,8 +194,8 @@ namespace BendManager.Forms
 		private void menuFileSaveAs_Click(object sender, System.EventArgs e)
 		{
 			SaveFileDialog sfd = new SaveFileDialog();
-			sfd.Filter = "BendManager-Dateien (*." + Constants.BendLibrary_FILE_EXT + ")|*." + Constants.BendLibrary_FILE_EXT;
-			sfd.DefaultExt = Constants.BendLibrary_FILE_EXT;
+			sfd.Filter = "BendManager-Dateien (*." + Constants.BMFILE_FILE_EXT + ")|*." + Constants.BMFILE_FILE_EXT;
+			sfd.DefaultExt = Constants.BMFILE_FILE_EXT;
 			if(sfd.ShowDialog(this) == DialogResult.OK)
 			{
 				saveFile(sfd.FileName);
