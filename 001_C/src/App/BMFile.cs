@@ -177,8 +177,8 @@ namespace BendLibrary.App
 				vx = sample.AKO[i+1][0] - vx;
 				vy = sample.AKO[i+1][1] - vy;
 				vz = sample.AKO[i+1][2] - vz;
-				unorm = Math.Sqrt( (double) (ux*ux + uy*uy + uz*uz));
-				vnorm = Math.Sqrt( (double) (vx*vx + vy*vy + vz*vz));
+				unorm = Math.Sqrt(ux*ux + uy*uy + uz*uz);
+				vnorm = Math.Sqrt(vx*vx + vy*vy + vz*vz);
 				if((vnorm != 0) && (unorm != 0))
 				{
 					v = (ux*vx + uy*vy + uz*vz) / (unorm*vnorm);
@@ -552,13 +552,10 @@ namespace BendLibrary.App
 			if(geoIndex == -1)
 				return false;
 			PipeGeometry geo = (PipeGeometry)dataBase_.allGeometries[geoIndex];
-			double workDouble1, workDouble2;
-			foreach (double workDoubleR1 in angles)
+			foreach (double workDouble1 in angles)
 			{
-				workDouble1 = (double)workDoubleR1;
-				foreach (double workDoubleR2 in geo.PHI)
+				foreach (double workDouble2 in geo.PHI)
 				{
-					workDouble2 = (double)workDoubleR2;
 					if(		workDouble1 != workDouble2
 						&&	System.Math.Abs(workDouble1-workDouble2) <= ProgramConfiguration.AngleEpsilon)
 						return false;
@@ -581,10 +578,8 @@ namespace BendLibrary.App
 			if(geoIndex == -1)
 				return true;
 			PipeGeometry geo = (PipeGeometry)dataBase_.allGeometries[geoIndex];
-			double workDouble;
-			foreach (double workDoubleR in geo.PHI)
+			foreach (double workDouble in geo.PHI)
 			{
-				workDouble = (double)workDoubleR;
 				if(		angle != workDouble
 					&&	System.Math.Abs(angle-workDouble) <= ProgramConfiguration.AngleEpsilon)
 					return false;

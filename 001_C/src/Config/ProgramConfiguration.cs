@@ -152,7 +152,7 @@ namespace BendLibrary.Config
 
 		#region paths
 
-		public static string WORKFILES_PATH = (string)Directory.GetCurrentDirectory().Clone() + 
+		public static string WORKFILES_PATH = Directory.GetCurrentDirectory() + 
 			Path.DirectorySeparatorChar + "workfiles" + Path.DirectorySeparatorChar;
 
 
@@ -163,12 +163,12 @@ namespace BendLibrary.Config
 		public static string WORKFILE_NAME = "Arbeitsdatei";
 		public static string TEMPCHARGESFILE_NAME = "basis";
 		public static string MATERIALSFILE_NAME = "Materialarten";
-		public static string EXTERNAL_PROG_1_PATH = (string)Directory.GetCurrentDirectory().Clone() +
+		public static string EXTERNAL_PROG_1_PATH = Directory.GetCurrentDirectory() +
 			Path.DirectorySeparatorChar + "fortran" + Path.DirectorySeparatorChar;
 		public static string EXTERNAL_PROG_1_NAME = "krise2.exe";
 		public static string LOGFILE_NAME = "BendWorker Logfile";
 		public static string CURVEPARAMETERSFILE = "curve";
-		public static string DOCUMENTATION_PATH = (string)Directory.GetCurrentDirectory().Clone() +
+		public static string DOCUMENTATION_PATH = Directory.GetCurrentDirectory() +
 			Path.DirectorySeparatorChar + "doku" + Path.DirectorySeparatorChar;
 		#endregion
 

@@ -209,11 +209,9 @@ namespace BendLibrary.Data
                 return null;
 
             ArrayList liste = new ArrayList();
-            double angle;
             foreach (double a in ((PipeGeometry)allGeometries[geoIndex]).PHI)
             {
-                angle = a;
-                liste.Add(angle);
+                liste.Add(a);
             }
             return liste;
         }
@@ -630,8 +628,7 @@ namespace BendLibrary.Data
         public bool insertCharge(string geometryName, double radius, PipeCharge newCharge)
         {
 
-            int geoIndex = -1;
-            geoIndex = findGeometry(geometryName, radius);
+            int geoIndex = findGeometry(geometryName, radius);
 
             if (geoIndex == -1)
                 return false;
@@ -703,13 +700,11 @@ namespace BendLibrary.Data
         public bool insertSample(string geometryName, double radius, string chargeName, PipeSample newSample)
         {
 
-            int geoIndex = -1;
-            geoIndex = findGeometry(geometryName, radius);
+            int geoIndex = findGeometry(geometryName, radius);
             if (geoIndex == -1)
                 return false;
 
-            int chaIndex = -1;
-            chaIndex = findCharge(geoIndex, chargeName);
+            int chaIndex = findCharge(geoIndex, chargeName);
             if (chaIndex == -1)
                 return false;
 

@@ -53,7 +53,7 @@ namespace BendLibrary.Data {
 					if(STREU1_==512.0) STREU1_=-1.0;			//MPHI_==0
 				}
 				if(MPHI_!=0)	{
-					DPHI_=totalValidAngle/(double)MPHI_;
+					DPHI_=totalValidAngle/MPHI_;
 				}
 				MPHI[I]=MPHI_;
 				DPHI[I]=DPHI_;

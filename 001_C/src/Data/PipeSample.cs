@@ -23,14 +23,13 @@ namespace BendLibrary.Data {
 
 		public double getAngle(int I)	{
 			//assumes that I is a valid angle
-			int IT=I;
-			if(IT>=0 && IT<PHIH.Length)	{
+			if(I>=0 && I<PHIH.Length)	{
 				int IT1=I+1;
 				int IT2=I+2;
 				//point D[I], radial vector:
-				double DX=AKO[IT][0];
-				double DY=AKO[IT][1];
-				double DZ=AKO[IT][2];
+				double DX=AKO[I][0];
+				double DY=AKO[I][1];
+				double DZ=AKO[I][2];
 				//point D[IT1], radial vector:
 				double DXX=AKO[IT1][0];
 				double DYY=AKO[IT1][1];
@@ -57,8 +56,7 @@ namespace BendLibrary.Data {
 						SK3=1.0;
 					}
 					DXXX=180.0-180.0*Math.Acos(SK3)/Math.PI;
-					DYYY=PHIH[I]-DXXX;
-					angle=DYYY;
+					angle=PHIH[I]-DXXX;
 				}
 				else	{
 					angle=-1.0;

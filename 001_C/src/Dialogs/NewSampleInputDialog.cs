@@ -375,14 +375,11 @@ namespace BendLibrary.Dialogs
 				return false;
 			bool nameOK = false,radiusOK = false;
 			string name = String.Copy(geometryName);
-			string radius = String.Copy(radiusAsString);
 			double radiusc;
 			if(!double.TryParse(radiusAsString,NumberStyles.Float,Constants.german, out radiusc))
 				radiusc=Double.Parse(radiusAsString,NumberStyles.Float,Constants.english);
 			while(name.Length < 10)
 				name += " ";
-			while(radius.Length < 10)
-				radius += " ";
 			object[] geometryNames = this.getGeometryNames();
 			if(geometryNames != null)
 			{

@@ -35,8 +35,7 @@ namespace BendLibrary.Exceptions {
                 + "Fehler in Zeile:\n" + errorLine.ToString() + "\n"
                 + "Hinweis:\n" + hint + "\n\n"
                 + "weitere Information:\n" + this.Message + "\n";
-            string work = string.Copy(message_);
-            this.list_ = work.Split(new char[] { '\n' }, 100);
+            this.list_ = message_.Split(new char[] { '\n' }, 100);
         }
 
         /// <summary>

@@ -55,9 +55,7 @@ namespace BendLibrary.IO {
                 for (int i = 0; i < data.numberOfBends + 2; i++) {
                     xyz temp = data.getMeasureValues(step).getMeasurePoint(i);
                     x = temp.x;
-                    temp = data.getMeasureValues(step).getMeasurePoint(i);
                     y = temp.y;
-                    temp = data.getMeasureValues(step).getMeasurePoint(i);
                     z = temp.z;
 
                     xs = String.Format(ci, "{0:####0.000}", (x == -999999.0 ? 0.0 : x));

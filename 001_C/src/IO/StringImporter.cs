@@ -10,8 +10,6 @@ namespace BendLibrary.IO {
         /// Legt ein Array für 10 Datenblöcke an, aus dem Stream wird dabei nichts gelesen.
         /// </summary>
         public static bool readFromStream(out NewSampleArray[] data, System.IO.StreamReader sr) {
-            System.Globalization.CultureInfo locale = new CultureInfo("en-US", false);
-
             int numBlocks = 10;
             data = new NewSampleArray[numBlocks];
 
@@ -174,9 +172,8 @@ namespace BendLibrary.IO {
                     numLines++;
             }
 
-            string work = string.Copy(all);
             /* seperate the string info all the parts devievedd by the return signs and return the result */
-            return work.Split(new char[] { '\n' }, numLines + 1);
+            return all.Split(new char[] { '\n' }, numLines + 1);
         }
     }
 }

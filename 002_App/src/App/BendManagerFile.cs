@@ -23,7 +23,7 @@ namespace BendManager.App
 	public class BendManagerFile : BendLibrary.App.BMFile
 	{
 		private System.Drawing.Point pos = new Point(5,5);
-		private new MainWindow owner_;
+		private MainWindow owner_;
 		
 		private BendManager.Forms.DataBrowser dataBrowser_ = null;
 		private BendManager.Forms.DataDiagram dataDiagram_ = null;
@@ -261,7 +261,7 @@ namespace BendManager.App
 				cciE = cci.GetEnumerator();
 				while(cciE.MoveNext())
 				{
-					this.dataBrowser_.checkedChargesIndices.Add(((int)cciE.Current));
+					this.dataBrowser_.checkedChargesIndices.Add(cciE.Current);
 				}
 				dataBrowser_.recheckCharges();
 				
@@ -545,11 +545,11 @@ namespace BendManager.App
 				// 1. invoke the apropriate dialog and fill out the samples properties
 				if(sender is Form && ((Form)sender).IsMdiContainer)
 				{
-					(new BendLibrary.Dialogs.NewSampleInputDialog(((Form)sender), ((BendLibrary.App.BMFile)this))).start();
+					(new BendLibrary.Dialogs.NewSampleInputDialog(((Form)sender), this)).start();
 				}
 				else
 				{
-					(new BendLibrary.Dialogs.NewSampleInputDialog(this.owner_, ((BendLibrary.App.BMFile)this))).start();
+					(new BendLibrary.Dialogs.NewSampleInputDialog(this.owner_, this)).start();
 				}
 				//2. relink the graphic portion with the data structure
 				updateDataBrowser(null, null);
