@@ -305,21 +305,21 @@ namespace BendLibrary.Controls
 					ProgramConfiguration.needMoreColors( remains );
 				}
 				
-				if( (showCurveNumber & 1) == 1 )
+				if( (showCurveNumber & Constants.CURVE_1) == Constants.CURVE_1 )
 				{
 					drawCurves( g, accuracy, 
 								new curve( this.curve1 ), 
 								new testfunction( this.testCurve1ForLegality ) );
 				}
 
-				if( (showCurveNumber & 2) == 2 )
+				if( (showCurveNumber & Constants.CURVE_2) == Constants.CURVE_2 )
 				{
 					drawCurves( g, accuracy, 
 								new curve( this.curve2 ), 
 								new testfunction( this.testCurve2ForLegality ) );
 				}
 
-				if( (showCurveNumber & 4) == 4 )
+				if( (showCurveNumber & Constants.CURVE_3) == Constants.CURVE_3 )
 				{
 					drawCurves( g, accuracy, 
 								new curve( this.curve3 ), 

@@ -107,7 +107,7 @@ namespace BendManager.App
 		
 		public void initDialog(int wich)
 		{
-			if((wich & 0x01) == 0x01)
+			if((wich & Constants.DATABROWSER_ID) == Constants.DATABROWSER_ID)
 			{
 				if(dataBrowser_ == null)
 				{
@@ -120,7 +120,7 @@ namespace BendManager.App
 				updateDataBrowser(null, null);
 				dataBrowser_.selectFirstItems();
 			}
-			if((wich & 0x02) == 0x02)
+			if((wich & Constants.DIAGRAM_ID) == Constants.DIAGRAM_ID)
 			{
 				if(dataDiagram_ == null)
 				{
@@ -136,11 +136,11 @@ namespace BendManager.App
 		
 		public void hideDialog(int which)
 		{
-			if(((which & 0x01) == 0x01) && dataBrowser_ != null)
+			if(((which & Constants.DATABROWSER_ID) == Constants.DATABROWSER_ID) && dataBrowser_ != null)
 			{
 				dataBrowser_.Hide();
 			}
-			if(((which & 0x02) == 0x02) && dataDiagram_ != null)
+			if(((which & Constants.DIAGRAM_ID) == Constants.DIAGRAM_ID) && dataDiagram_ != null)
 			{
 				dataDiagram_.Hide();
 			}
