@@ -13,11 +13,11 @@ namespace BendLibrary.App
 
 	/// <summary>
 	/// Listing type: Class
-	/// Used in: BendLibrary.App.BendManager.MDIMainWindow
+	/// Used in: BendManager.App.BendManagerFile
 	/// Reference type: Inheritance
 	/// Access modifier: Public
 	/// Purpose:
-	/// This is the public interface for the BendManager. It ensures some basic functional­ity such as saving from and 
+	/// This is the public interface for the BendManager. It ensures some basic functionality such as saving from and 
 	/// loading to a file, accessing specific data from inside the data base, manipulating the data base content and doing
 	/// the re-calculation of the curve parameters. It works mainly on the current evaluated PipeSet (without having to care about
 	/// the data-base itself) and the data-base itself.

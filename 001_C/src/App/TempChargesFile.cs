@@ -13,7 +13,7 @@ namespace BendLibrary.App
 	/// Access modifier: public
 	/// Purpose:
 	/// This is the public interface for the BendWorkers temporary charges storage
-	/// It ensures some basic functional­ity such as saving from and 
+	/// It ensures some basic functionality such as saving from and 
 	/// loading to a file, accessing specific data from inside the storage, manipulating the 
 	/// usefull for determining whether someone wants to overwrite an existing one
 	/// </summary>

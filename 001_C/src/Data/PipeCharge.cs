@@ -4,13 +4,13 @@ namespace BendLibrary.Data {
 	
 	public class PipeCharge	{
 		public string CHSPEZ;
-		public int INDPR1;				//Flag indicating whether data are independent
-		public int INDPR2;				//Flag indicating whether data are independent
-		public int N;					//Number of angles per neutral axis
-		public double[] DPHI;			//Neutral axis angle
+		public int INDPR1;				//Index of the first sample of this charge in the sample array (0: none)
+		public int INDPR2;				//Index of the last sample of this charge in the sample array (0: none)
+		public int N;					//Number of target angles
+		public double[] DPHI;			//Mean springback per target angle
 		public int[] MPHI;				//Number of measured values per target angle
-		public double[] STREU1;			//Smallest window of angles from which DPHI was calculated
-		public double[] STREU2;			//Largest window of angles from which DPHI was calculated
+		public double[] STREU1;			//Smallest springback from which DPHI was calculated
+		public double[] STREU2;			//Largest springback from which DPHI was calculated
 		public CurveParameters curveParam;
 		public ArrayList samples;		//Of type PipeSample
 		internal PipeGeometry geometryPointer;

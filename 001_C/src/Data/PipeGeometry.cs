@@ -5,11 +5,11 @@ namespace BendLibrary.Data {
 	public class PipeGeometry	{
 		public string GEOSPEZ;
 		public double RADI;												//Radius of tube
-		public int INDCH1,INDCH2;										//Flags indicating whether data are independent
+		public int INDCH1,INDCH2;										//Indices of the first and last charge of this geometry in the charge array (0: none)
 		public int n;													//Number of target angles
 		public double[] PHI;											//Target angles
-		public double[] AWU;											//Lower tolerance per target angle
-		public double[] AWO;											//Upper tolerance per target angle
+		public double[] AWU;											//Lower interval border per curve type
+		public double[] AWO;											//Upper interval border per curve type
 		public ArrayList charges;										//Of type PipeCharge
 
 		public int numberOfCharges	{

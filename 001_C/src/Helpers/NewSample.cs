@@ -13,7 +13,7 @@ namespace BendLibrary.Helpers {
         }
     }
 
-    public partial class NewSample {
+    public class NewSample {
         /// <summary>
         /// Die anzahl an Messpunkten zu Beschreibung für ein Profil.
         /// Eine eindeutige Zuordnung der einzelnen Punkte erfolgt in diesem zusammenhang nicht,
@@ -36,7 +36,7 @@ namespace BendLibrary.Helpers {
             this.measureCoords = new xyz[numPoints];
         }
 
-        #region Publicly public Functions for get & set measure coords
+        #region Public Functions for get & set measure coords
 
         /// <summary>
         /// Es wird eine Kopie des am Messpunkt hinterlegten X, Y und Z Wertes zurückgegeben.
