@@ -145,18 +145,20 @@ namespace BendLibrary.Controls
 		private void drawTheNumberScale( Graphics g )
 		{
 			Color backColor = this.BackColor;
+			SolidBrush backBrush = new SolidBrush(backColor);
 			
 			// draw background
-			g.FillRectangle(new SolidBrush(backColor),  0, 0, 
+			g.FillRectangle(backBrush,  0, 0, 
 													   numberScaleSize-1, 
 													   this.ClientSize.Height-1 );
-			g.FillRectangle(new SolidBrush(backColor), 0, 0, 
+			g.FillRectangle(backBrush, 0, 0, 
 													   this.ClientSize.Width-1, 
 													   numberScaleSize-1 );
+			backBrush.Dispose();
 			
 			// draw borders
-			g.DrawRectangle(new Pen(Color.Gray),0, 0, numberScaleSize-1, this.ClientSize.Height-1);
-			g.DrawRectangle(new Pen(Color.Gray),0, 0, this.ClientSize.Width-1, numberScaleSize-1);
+			g.DrawRectangle(Pens.Gray,0, 0, numberScaleSize-1, this.ClientSize.Height-1);
+			g.DrawRectangle(Pens.Gray,0, 0, this.ClientSize.Width-1, numberScaleSize-1);
 			
 			// draw scale
 			Font font = new Font(FontFamily.GenericSansSerif,10.0f, GraphicsUnit.Pixel );
@@ -202,6 +204,7 @@ namespace BendLibrary.Controls
 
 			g.RotateTransform( 90.0f );		// now restore
 			g.ScaleTransform(1.0f, -1.0f, MatrixOrder.Prepend);  // the old orientation of the text
+			font.Dispose();
 		}
 
 
@@ -282,6 +285,8 @@ namespace BendLibrary.Controls
 					}
 				}
 			}
+			normalPen.Dispose();
+			tenthPen.Dispose();
 		}
 
 		/// <summary>
@@ -344,6 +349,7 @@ namespace BendLibrary.Controls
 			{
 				if( colors.MoveNext() )
 				{
+					if( color != null ) color.Dispose();
 					color = new Pen( (Color) colors.Current );
 				}
 				
@@ -365,6 +371,7 @@ namespace BendLibrary.Controls
 					} while( x1 < this.ClientSize.Width-1-numberScaleSize );
 				}
 			}			
+			if( color != null ) color.Dispose();
 		}
 
 		private bool testCurve1ForLegality( CurveParameters candidate )
@@ -453,6 +460,7 @@ namespace BendLibrary.Controls
 				{
 					if( colors.MoveNext() )
 					{
+						if( color != null ) color.Dispose();
 						color = new Pen( (Color) colors.Current );
 					}
 					
@@ -501,6 +509,7 @@ namespace BendLibrary.Controls
 					}
 					
 				}
+				if( color != null ) color.Dispose();
 			}
 		}
 
@@ -525,6 +534,7 @@ namespace BendLibrary.Controls
 				{
 					if( colors.MoveNext() )
 					{
+						if( brush != null ) brush.Dispose();
 						brush = new SolidBrush( (Color) colors.Current );
 					}
 
@@ -533,6 +543,9 @@ namespace BendLibrary.Controls
 				
 				g.TranslateTransform( 0.0f, -(this.ClientSize.Height-this.numberScaleSize), MatrixOrder.Prepend );
 				g.ScaleTransform(1.0f, -1.0f, MatrixOrder.Append);
+				if( brush != null ) brush.Dispose();
+				font.Dispose();
+				hfont.Dispose();
 			}
 		}
 
@@ -554,6 +567,8 @@ namespace BendLibrary.Controls
 
 			g.DrawLine(solidPen, rightX, 0, rightX, height);
 			g.DrawLine(dottedPen, rightX-1, 0, rightX-1, height);
+			solidPen.Dispose();
+			dottedPen.Dispose();
 
 			this.leftBorderRect.X = leftX-2;
 			this.leftBorderRect.Y = 0;
@@ -885,6 +900,7 @@ namespace BendLibrary.Controls
 
 				Invalidate();
 			}
+			ibd.Dispose();
 		}
 
 		
@@ -1023,7 +1039,7 @@ namespace BendLibrary.Controls
 			Graphics g = e.Graphics;
 
 			// reset the Transformation matrix
-			g.Transform = new Matrix();
+			g.ResetTransform();
 
 			// this stuff changes the origin to be left-bottom 
 			g.ScaleTransform(1.0f, -1.0f, MatrixOrder.Append);
@@ -1076,7 +1092,8 @@ namespace BendLibrary.Controls
 
 			// to allow those slip-dragging of the borders even if the mouse left the left mark rect
 			g.TranslateTransform( -2*numberScaleSize, 0, MatrixOrder.Append );
-			this.innerCanvas = g.Transform.Clone();
+			this.innerCanvas.Dispose();
+			this.innerCanvas = g.Transform;
 			g.TranslateTransform( 2*numberScaleSize, 0, MatrixOrder.Append );
 
 			// reset the transform matrix

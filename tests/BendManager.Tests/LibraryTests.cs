@@ -145,6 +145,8 @@ namespace BendManager.Tests
 			Assert.Equal(1.0, chA.DPHI[0], 3);
 			Assert.Equal(2.0, chA.DPHI[1], 3);
 			Assert.Equal(2, ((PipeCharge)rohr1.charges[1]).N);
+			Assert.True(db.deleteSample(1, 0, 0));	// S4: no sample with three angles is left
+			Assert.Equal(2, db.maxwp);
 
 			db = TestFiles.fixture();
 			Assert.True(db.deleteSample(0, 0, 0));	// S1: 45° and 90° are still measured by S2
@@ -152,6 +154,24 @@ namespace BendManager.Tests
 			Assert.Equal(3, ((PipeGeometry)db.allGeometries[0]).n);
 			Assert.Equal(new int[] { 1, 1, 1 }, chA.MPHI);
 			Assert.Equal(1.5, chA.DPHI[0], 3);
+		}
+
+		[Fact]
+		public void a_sample_copy_is_its_own_and_indices_past_the_end_give_no_result()
+		{
+			DataBase db = TestFiles.fixture();
+			PipeSample copy = db.getSampleCopy(0, 0, 0);
+			copy.AKO[0][0] = 99;
+			Assert.NotEqual(99, ((PipeSample)db.allSamples[0]).AKO[0][0]);
+
+			Assert.Null(db.getAngles(2));
+			Assert.Null(db.getSampleCopy(0, 0, 2));
+			db.changeSample(0, 2, 0, copy);		// ROHR1 has two charges
+			double c, n, d;
+			db.getCurveParameters(1, 0, 2, out c, out n, out d);
+			Assert.Equal(new double[] { 0, 0, 0 }, new double[] { c, n, d });
+			db.getCurveParameters(1, 0, -1, out c, out n, out d);
+			Assert.Equal(new double[] { 0, 0, 0 }, new double[] { c, n, d });
 		}
 
 		private static PipeCharge newCharge(DataBase db, int geometry, string name, params int[] samples)

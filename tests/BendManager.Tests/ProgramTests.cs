@@ -342,13 +342,16 @@ namespace BendManager.Tests
 			open(TestFiles.basisText());
 			EditSampleDialog dialog = new EditSampleDialog(0, 0, window.file.getSampleCopy(0, 0, 0), window.file);
 			dialog.Show();
-			dialog.textBox1.Text = "S1 neu";
+			dialog.textBox1.Text = "Probebiegung mit einem Namen, der mit seinen Leerzeichen länger als achtzig Zeichen ist";
 			dialog.zTexts[0].Text = "null";		// the angles stay as they were
 			using(ModalAnswers answers = new ModalAnswers())
 			{
 				ModalAnswers.button(dialog, "Änderung speichern").PerformClick();
+				dialog.textBox1.Text = "S1 neu" + new string(' ', 78);
+				ModalAnswers.button(dialog, "Änderung speichern").PerformClick();
 
-				Assert.Contains("Mindestens eine Koordinate ist keine gültige Zahl", answers.shown[0]);
+				Assert.Contains("maximal 80 Zeichen", answers.shown[0]);
+				Assert.Contains("Mindestens eine Koordinate ist keine gültige Zahl", answers.shown[1]);
 			}
 			Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
 			dialog.Close();

@@ -205,7 +205,7 @@ namespace BendLibrary.Data
             if (geoIndex < 0)
                 return null;
 
-            if (geoIndex > allGeometries.Count)
+            if (geoIndex >= allGeometries.Count)
                 return null;
 
             ArrayList liste = new ArrayList();
@@ -424,15 +424,15 @@ namespace BendLibrary.Data
         {
             if (geoIndex < 0)
                 return null;
-            if (geoIndex > allGeometries.Count)
+            if (geoIndex >= allGeometries.Count)
                 return null;
             if (chaIndex < 0)
                 return null;
-            if (chaIndex > ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
+            if (chaIndex >= ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
                 return null;
             if (samIndex < 0)
                 return null;
-            if (samIndex > ((PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex]).samples.Count)
+            if (samIndex >= ((PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex]).samples.Count)
                 return null;
             PipeSample result = ((PipeSample)((PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex]).samples[samIndex]).Clone();
 
@@ -491,9 +491,9 @@ namespace BendLibrary.Data
                 ps.chargePointer.removedSampleAngle(ph);
             }
             recalculateMAXWI(); // Winkelwertbuch in der Datenbank neu berechnen.
-            recalculateMAXWP(); // Winkelwertbuch der Proben neu berechnen.
             // PipeSample löschen
             pc.samples.RemoveAt(samIndex);
+            recalculateMAXWP(); // Winkelwertbuch der Proben neu berechnen.
 
             // Indizes richtig machen
             npro--;
@@ -845,7 +845,7 @@ namespace BendLibrary.Data
             {
                 return;
             }
-            if (geoIndex > allGeometries.Count)
+            if (geoIndex >= allGeometries.Count)
             {
                 return;
             }
@@ -853,7 +853,7 @@ namespace BendLibrary.Data
             {
                 return;
             }
-            if (chaIndex > ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
+            if (chaIndex >= ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
             {
                 return;
             }
@@ -861,7 +861,7 @@ namespace BendLibrary.Data
             {
                 return;
             }
-            if (samIndex > ((PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex]).samples.Count)
+            if (samIndex >= ((PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex]).samples.Count)
             {
                return;
             }
@@ -919,24 +919,28 @@ namespace BendLibrary.Data
                 c=0;
                 n = 0;
                 d = 0;
+                return;
             }
-            if (geoIndex > allGeometries.Count)
+            if (geoIndex >= allGeometries.Count)
             {
                 c = 0;
                 n = 0;
                 d = 0;
+                return;
             }
             if (chaIndex < 0)
             {
                 c = 0;
                 n = 0;
                 d = 0;
+                return;
             }
-            if (chaIndex > ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
+            if (chaIndex >= ((PipeGeometry)allGeometries[geoIndex]).charges.Count)
             {
                 c = 0;
                 n = 0;
                 d = 0;
+                return;
             }
             PipeCharge pc = (PipeCharge)((PipeGeometry)allGeometries[geoIndex]).charges[chaIndex];
             if (curveType == 1)

@@ -16,7 +16,10 @@ namespace BendLibrary.Data {
 			psReturn.PROBSPEZ=String.Copy(PROBSPEZ);
 			psReturn.nh=nh;
 			psReturn.PHIH=(double[]) PHIH.Clone();
-			psReturn.AKO=(double[][]) AKO.Clone();
+			psReturn.AKO=new double[AKO.Length][];
+			for(int I=0;I<AKO.Length;I++)	{
+				psReturn.AKO[I]=(double[]) AKO[I].Clone();
+			}
 			psReturn.chargePointer=chargePointer;
 			return psReturn;
 		}

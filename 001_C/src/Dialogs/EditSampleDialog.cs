@@ -666,7 +666,7 @@ namespace BendLibrary.Dialogs
 				return false;
 			}
 			// name is too long
-			if(myName.Length > 80) 
+			if(this.textBox1.Text.TrimEnd().Length > 80) 
 			{
 				return false; 
 			}
@@ -682,6 +682,7 @@ namespace BendLibrary.Dialogs
 				{
 					ErrorDialog d = new ErrorDialog("Rückform-Winkel Nummer " + (1+i) + " konnte nicht berechnet werden.");
 					d.ShowDialog(this);
+					d.Dispose();
 					return false; // no angle; that is bad
 				}
 
@@ -692,7 +693,9 @@ namespace BendLibrary.Dialogs
 						"negative Rückverformung", 
 						"Rückform-Winkel Nummer " + (1+i) + " ist negativ! Negative Rückform-Winkel werden vom Programm intern auf den Wert Null gesetzt! " 
 						);
-					if (w.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
+					System.Windows.Forms.DialogResult answer = w.ShowDialog(this);
+					w.Dispose();
+					if (answer != System.Windows.Forms.DialogResult.OK)
 					{
 						return false;
 					}
@@ -702,6 +705,7 @@ namespace BendLibrary.Dialogs
 				{
 					ErrorDialog d = new ErrorDialog("Rückform-Winkel Nummer " + (1+i) + " liegt zu weit außerhalb des Bereiches, in dem Rückform-Winkel erwartet werden. Winkel: " +lOfCurrentAngle + "° Sollwinkel:" + this.sampleReference.PHIH[i] + "°");
 					d.ShowDialog(this);
+					d.Dispose();
 					return false; // angle out of range
 				}
 			}
@@ -723,6 +727,7 @@ namespace BendLibrary.Dialogs
 			{
 				ErrorDialog d = new ErrorDialog("Der eingegebene Name / die Bezeichnung für die Probebiegung ist ungültig. Gültige Namen sind nicht leer und haben maximal 80 Zeichen.");
 				d.ShowDialog(this);
+				d.Dispose();
 				return;
 			}
 			if(testAngles() && testName()) 
@@ -731,6 +736,7 @@ namespace BendLibrary.Dialogs
 				{
 					ErrorDialog d = new ErrorDialog("Die Änderung konnte nicht gespeichert werden. Mindestens eine Koordinate ist keine gültige Zahl.");
 					d.ShowDialog(this);
+					d.Dispose();
 					return;
 				}
 				this.DialogResult = System.Windows.Forms.DialogResult.OK;

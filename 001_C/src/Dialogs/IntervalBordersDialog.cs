@@ -61,13 +61,15 @@ namespace BendLibrary.Dialogs
 			double left, right;
 			if(!parseAngle(textBox1.Text, out left) || !parseAngle(textBox2.Text, out right))
 			{
-				new ErrorDialog("Die Intervallgrenzen müssen Zahlen sein.").ShowDialog(this);
+				using(ErrorDialog d = new ErrorDialog("Die Intervallgrenzen müssen Zahlen sein."))
+					d.ShowDialog(this);
 				return;
 			}
 			if(left < 0 || right > 180 || left > right - ProgramConfiguration.MinimumIntervalDistance)
 			{
-				new ErrorDialog("Die Intervallgrenzen müssen zwischen 0° und 180° liegen, die linke mindestens "
-					+ ProgramConfiguration.MinimumIntervalDistance + "° unter der rechten.").ShowDialog(this);
+				using(ErrorDialog d = new ErrorDialog("Die Intervallgrenzen müssen zwischen 0° und 180° liegen, die linke mindestens "
+					+ ProgramConfiguration.MinimumIntervalDistance + "° unter der rechten."))
+					d.ShowDialog(this);
 				return;
 			}
 			leftBorder_ = left;

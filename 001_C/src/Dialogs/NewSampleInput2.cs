@@ -76,12 +76,14 @@ namespace BendLibrary.Dialogs
 				double angle;
 				if (!parseAngle(i, out angle))
 				{
-					new ErrorDialog("Der Sollwinkel von Bogen " + (i + 1) + " ist keine Zahl.").ShowDialog(this);
+					using (ErrorDialog d = new ErrorDialog("Der Sollwinkel von Bogen " + (i + 1) + " ist keine Zahl."))
+						d.ShowDialog(this);
 					return;
 				}
 				if (!parent.checkForAngle(angle))
 				{
-					new ErrorDialog("Der Sollwinkel von Bogen " + (i + 1) + " liegt zu nahe an einem Sollwinkel, den die Geometrie schon hat.").ShowDialog(this);
+					using (ErrorDialog d = new ErrorDialog("Der Sollwinkel von Bogen " + (i + 1) + " liegt zu nahe an einem Sollwinkel, den die Geometrie schon hat."))
+						d.ShowDialog(this);
 					return;
 				}
 			}
