@@ -256,6 +256,18 @@ namespace BendManager.Tests
 			}
 			Assert.Equal(new double[] { 30, 151 }, interval());
 			Assert.NotEqual(-1e+19, curve1c());
+
+			click("Ansicht", "DataDiagram");
+			click("Ansicht", "DataDiagram");		// hidden and shown again
+			browser.Close();
+			Application.DoEvents();
+			using(ModalAnswers answers = new ModalAnswers())
+			{
+				mouse("OnMouseDown", MouseButtons.Left, 30);
+				mouse("OnMouseUp", MouseButtons.Left, 45);
+
+				Assert.Single(answers.shown);		// asks once for a geometry
+			}
 		}
 
 		[Fact]
@@ -411,7 +423,7 @@ namespace BendManager.Tests
 		{
 			open(TestFiles.basisText());
 			string calculator = ProgramConfiguration.EXTERNAL_PROG_1_PATH + ProgramConfiguration.EXTERNAL_PROG_1_NAME;
-			File.WriteAllText(calculator, "#!/bin/sh\nexit 0\n");		// ends without error.dat and rlog.dat
+			File.WriteAllText(calculator, "#!/bin/sh\nrm BASIS.DAT\n");		// ends without error.dat, rlog.dat and BASIS.DAT
 			System.Diagnostics.Process.Start("chmod", "+x " + calculator).WaitForExit();
 			using(ModalAnswers answers = new ModalAnswers())
 			{
@@ -420,6 +432,8 @@ namespace BendManager.Tests
 
 				Assert.Contains("error.dat\" konnte nicht geöffnet werden", answers.shown[0]);
 				Assert.Contains("error.dat\" konnte nicht geöffnet werden", answers.shown[1]);
+				Assert.False(window.file.recalculateCurveParameters());
+				Assert.Contains("BASIS.DAT\" konnte nicht geöffnet werden", answers.shown[2]);
 			}
 		}
 

@@ -125,10 +125,10 @@ namespace BendManager.App
 				if(dataDiagram_ == null)
 				{
 					dataDiagram_ = new BendManager.Forms.DataDiagram(this);
+					dataDiagram_.IntervalChanged += new BendLibrary.Events.IntervalEventHandler(dataDiagram__IntervalChanged);
 				}
 				dataDiagram_.Text = "DataDiagram (" + fileName_ + ")";
 				dataDiagram_.MdiParent = owner_;
-				dataDiagram_.IntervalChanged += new BendLibrary.Events.IntervalEventHandler(dataDiagram__IntervalChanged);
 				dataDiagram_.Show();
 				updateDataDiagram(null, null);
 			}
@@ -531,9 +531,9 @@ namespace BendManager.App
 		
 		public override bool recalculateCurveParameters()
 		{
-			base.recalculateCurveParameters();
+			bool result = base.recalculateCurveParameters();
 			this.updateDataBrowser(null, null);
-			return true;
+			return result;
 		}
 		
 		public override void DBActionSelected(object sender, DBAction action)
